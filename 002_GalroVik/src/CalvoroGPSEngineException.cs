@@ -11,6 +11,9 @@ namespace GalroVik
 		{
 		}
 
+		/// <summary>
+		/// Keeps the failing call's exception as InnerException for callers.
+		/// </summary>
 		public CalvoroGPSEngineException(string message, Exception exception) : base(message, exception)
 		{
 		}
