@@ -79,6 +79,12 @@ namespace GalroVik.Engine
 		private static extern void Autozoom(bool set);
 
 		/// <summary>
+		/// Engine-wide like Autozoom: the distance in metres by the given algorithm.
+		/// </summary>
+		[DllImport("CalvoroPocketEngine.dll", EntryPoint = "?Distancia@TCalvoroGPSEngineSDKInterface@@SANNNNNH@Z")]
+		private static extern double Distancia(double lat1, double lon1, double lat2, double lon2, int algorithm);
+
+		/// <summary>
 		/// Stays zero until the constructor runs; this class never frees the pointer, so whoever
 		/// created the visor owns it.
 		/// </summary>
@@ -197,6 +203,11 @@ namespace GalroVik.Engine
 		internal void AutoZoom(bool enable)
 		{
 			Autozoom(enable);
+		}
+
+		internal double Distancia(GeoPosition from, GeoPosition to, CalvoroGPSEngineDistanceAlgorithm algorithm)
+		{
+			return Distancia(from.Latitude, from.Longitude, to.Latitude, to.Longitude, (int)algorithm);
 		}
 
 		internal double MapZoom
