@@ -1,8 +1,6 @@
 using System;
 using GalroVik;
 
-// Reads NMEA sentences from standard input, one a line, and prints the visible area of a
-// 320 x 240 view after each, then the distance between the first and the last area's centres.
 CalvoroGPSEngine engine = new CalvoroGPSEngine();
 int invalidated = 0;
 GeoPosition first = null, last = null;

@@ -9,6 +9,9 @@
 #include <stdlib.h>
 #include <string.h>
 
+/* SDK and VISOR stand for the parts that the export names share. */
+#define SDK "!TCalvoroGPSEngineSDKInterface!!SA"
+#define VISOR "PAVTVisor_CalvoroGPSPocket!!"
 #define API(ret, name, label, args) ret name args __asm__("\"" label "\""); ret name args
 
 typedef void *(*InvalidateCallBack)(void *data, int update_now);
@@ -43,7 +46,7 @@ static void new_position(Visor *v, double lat, double lon, int zoom_to_it)
 	changed(v);
 }
 
-API(Visor *, CreaVisor, "?CreaVisor!TCalvoroGPSEngineSDKInterface!!SAPAVTVisor_CalvoroGPSPocket!!P6APAXPAX_N!Z!Z", (InvalidateCallBack invalidate))
+API(Visor *, CreaVisor, "?CreaVisor" SDK VISOR "P6APAXPAX_N!Z!Z", (InvalidateCallBack invalidate))
 {
 	Visor *v = calloc(1, sizeof(Visor));
 	v->invalidate = invalidate;
@@ -52,7 +55,7 @@ API(Visor *, CreaVisor, "?CreaVisor!TCalvoroGPSEngineSDKInterface!!SAPAVTVisor_C
 	return v;
 }
 
-API(void, DestruyeVisor, "?DestruyeVisor!TCalvoroGPSEngineSDKInterface!!SAXPAVTVisor_CalvoroGPSPocket!!!Z", (Visor *v))
+API(void, DestruyeVisor, "?DestruyeVisor" SDK "X" VISOR "!Z", (Visor *v))
 {
 	for (int i = 0; i < v->fleet_count; i++)
 		free(v->fleet[i]);
@@ -60,7 +63,7 @@ API(void, DestruyeVisor, "?DestruyeVisor!TCalvoroGPSEngineSDKInterface!!SAXPAVTV
 	free(v);
 }
 
-API(void, RepintateI, "?RepintateI!TCalvoroGPSEngineSDKInterface!!SAXPAVTVisor_CalvoroGPSPocket!!AAVIDC!!PAVTRectIG!!_NAAN444!Z",
+API(void, RepintateI, "?RepintateI" SDK "X" VISOR "AAVIDC!!PAVTRectIG!!_NAAN444!Z",
 	(Visor *v, void *idc, TRectIG rect, int fast_panning, double *top, double *left, double *bottom, double *right))
 {
 	double half_w = (rect.right - rect.left) * 0.005 / v->zoom, half_h = (rect.bottom - rect.top) * 0.005 / v->zoom;
@@ -70,14 +73,14 @@ API(void, RepintateI, "?RepintateI!TCalvoroGPSEngineSDKInterface!!SAXPAVTVisor_C
 	*right = v->lon + half_w;
 }
 
-API(void, Desplaza, "?Desplaza!TCalvoroGPSEngineSDKInterface!!SAXPAVTVisor_CalvoroGPSPocket!!HH!Z", (Visor *v, int x, int y))
+API(void, Desplaza, "?Desplaza" SDK "X" VISOR "HH!Z", (Visor *v, int x, int y))
 {
 	v->lon -= x * 0.01 / v->zoom;
 	v->lat += y * 0.01 / v->zoom;
 	changed(v);
 }
 
-API(void, MouseDown, "?MouseDown!TCalvoroGPSEngineSDKInterface!!SAXPAVTVisor_CalvoroGPSPocket!!HHH!Z", (Visor *v, int x, int y, int pulsado))
+API(void, MouseDown, "?MouseDown" SDK "X" VISOR "HHH!Z", (Visor *v, int x, int y, int pulsado))
 {
 	if (pulsado == 1)
 	{
@@ -87,7 +90,7 @@ API(void, MouseDown, "?MouseDown!TCalvoroGPSEngineSDKInterface!!SAXPAVTVisor_Cal
 	}
 }
 
-API(void, MouseMove, "?MouseMove!TCalvoroGPSEngineSDKInterface!!SAXPAVTVisor_CalvoroGPSPocket!!HHH!Z", (Visor *v, int x, int y, int pulsado))
+API(void, MouseMove, "?MouseMove" SDK "X" VISOR "HHH!Z", (Visor *v, int x, int y, int pulsado))
 {
 	if (v->dragging && pulsado == 1)
 	{
@@ -97,30 +100,31 @@ API(void, MouseMove, "?MouseMove!TCalvoroGPSEngineSDKInterface!!SAXPAVTVisor_Cal
 	}
 }
 
-API(void, MouseUp, "?MouseUp!TCalvoroGPSEngineSDKInterface!!SAXPAVTVisor_CalvoroGPSPocket!!HHH!Z", (Visor *v, int x, int y, int pulsado))
+API(void, MouseUp, "?MouseUp" SDK "X" VISOR "HHH!Z", (Visor *v, int x, int y, int pulsado))
 {
 	if (pulsado == 1)
 		v->dragging = 0;
 }
 
-API(int, Nuevo_Punto_Moving_Map, "?Nuevo_Punto_Moving_Map!TCalvoroGPSEngineSDKInterface!!SA_NPAVTVisor_CalvoroGPSPocket!!H_NABVTDatosGPSActual!!1!Z",
+API(int, Nuevo_Punto_Moving_Map, "?Nuevo_Punto_Moving_Map" SDK "_N" VISOR "H_NABVTDatosGPSActual!!1!Z",
 	(Visor *v, int nmov, int zoom_to_it, const double *datos, int ultimo))
 {
 	new_position(v, datos[0], datos[1], zoom_to_it);
 	return 1;
 }
 
-/* Degrees from an NMEA ddmm.mmmm (or dddmm.mmmm) field and its hemisphere; 0 when either is not valid. */
-static int nmea_degrees(const char *value, const char *hemisphere, const char *negative, double *degrees)
+/* Degrees from an NMEA ddmm.mmmm (or dddmm.mmmm) field and its hemisphere, one of letters, the
+ * second of which is negative; 0 when either is not valid. */
+static int nmea_degrees(const char *value, const char *hemisphere, const char *letters, double *degrees)
 {
-	if (!*value || strlen(hemisphere) != 1 || !strchr("NSEW", *hemisphere))
+	if (!*value || strlen(hemisphere) != 1 || !strchr(letters, *hemisphere))
 		return 0;
 	double v = atof(value), whole = floor(v / 100);
-	*degrees = (whole + (v - whole * 100) / 60) * (*hemisphere == *negative ? -1 : 1);
+	*degrees = (whole + (v - whole * 100) / 60) * (*hemisphere == letters[1] ? -1 : 1);
 	return 1;
 }
 
-API(void, LeeNuevoPunto_NMEA, "?LeeNuevoPunto_NMEA!TCalvoroGPSEngineSDKInterface!!SAXPAVTVisor_CalvoroGPSPocket!!PBD!Z", (Visor *v, const char *msg))
+API(void, LeeNuevoPunto_NMEA, "?LeeNuevoPunto_NMEA" SDK "X" VISOR "PBD!Z", (Visor *v, const char *msg))
 {
 	char buffer[256], *fields[20] = { buffer };
 	int count = 1, at;
@@ -141,11 +145,11 @@ API(void, LeeNuevoPunto_NMEA, "?LeeNuevoPunto_NMEA!TCalvoroGPSEngineSDKInterface
 		at = 3;
 	else
 		return;
-	if (nmea_degrees(fields[at], fields[at + 1], "S", &lat) && nmea_degrees(fields[at + 2], fields[at + 3], "W", &lon))
+	if (nmea_degrees(fields[at], fields[at + 1], "NS", &lat) && nmea_degrees(fields[at + 2], fields[at + 3], "EW", &lon))
 		new_position(v, lat, lon, 0);
 }
 
-API(void, Heading, "?Heading!TCalvoroGPSEngineSDKInterface!!SAXPAVTVisor_CalvoroGPSPocket!!AAM_N!Z", (Visor *v, float *ang, int set))
+API(void, Heading, "?Heading" SDK "X" VISOR "AAM_N!Z", (Visor *v, float *ang, int set))
 {
 	if (!set)
 	{
@@ -156,7 +160,7 @@ API(void, Heading, "?Heading!TCalvoroGPSEngineSDKInterface!!SAXPAVTVisor_Calvoro
 	changed(v);
 }
 
-API(int, anyade_elemento_flota, "?anyade_elemento_flota!TCalvoroGPSEngineSDKInterface!!SAHPAVTVisor_CalvoroGPSPocket!!HPADAA_N!Z",
+API(int, anyade_elemento_flota, "?anyade_elemento_flota" SDK "H" VISOR "HPADAA_N!Z",
 	(Visor *v, int npuerto, const char *id_aprs, int *modif_ppal))
 {
 	*modif_ppal = 0;
@@ -170,12 +174,12 @@ API(int, anyade_elemento_flota, "?anyade_elemento_flota!TCalvoroGPSEngineSDKInte
 	return v->fleet_count++;
 }
 
-API(int, numero_elementos_flota, "?numero_elementos_flota!TCalvoroGPSEngineSDKInterface!!SAHPAVTVisor_CalvoroGPSPocket!!!Z", (Visor *v))
+API(int, numero_elementos_flota, "?numero_elementos_flota" SDK "H" VISOR "!Z", (Visor *v))
 {
 	return v->fleet_count;
 }
 
-API(void, Zoom, "?Zoom!TCalvoroGPSEngineSDKInterface!!SAXPAVTVisor_CalvoroGPSPocket!!AAN_N!Z", (Visor *v, double *zoom, int set))
+API(void, Zoom, "?Zoom" SDK "X" VISOR "AAN_N!Z", (Visor *v, double *zoom, int set))
 {
 	if (!set)
 	{
@@ -186,7 +190,7 @@ API(void, Zoom, "?Zoom!TCalvoroGPSEngineSDKInterface!!SAXPAVTVisor_CalvoroGPSPoc
 	changed(v);
 }
 
-API(int, Mode3D, "?Mode3D!TCalvoroGPSEngineSDKInterface!!SAHPAVTVisor_CalvoroGPSPocket!!AAH_N!Z", (Visor *v, int *view, int set))
+API(int, Mode3D, "?Mode3D" SDK "H" VISOR "AAH_N!Z", (Visor *v, int *view, int set))
 {
 	if (!set)
 	{
@@ -200,7 +204,7 @@ API(int, Mode3D, "?Mode3D!TCalvoroGPSEngineSDKInterface!!SAHPAVTVisor_CalvoroGPS
 	return 0;
 }
 
-API(int, Map3DAngle, "?Map3DAngle!TCalvoroGPSEngineSDKInterface!!SAHPAVTVisor_CalvoroGPSPocket!!AAM_N!Z", (Visor *v, float *angle, int set))
+API(int, Map3DAngle, "?Map3DAngle" SDK "H" VISOR "AAM_N!Z", (Visor *v, float *angle, int set))
 {
 	if (!set)
 	{
@@ -214,7 +218,7 @@ API(int, Map3DAngle, "?Map3DAngle!TCalvoroGPSEngineSDKInterface!!SAHPAVTVisor_Ca
 	return 0;
 }
 
-API(int, ModoDesplazaMovingMap, "?ModoDesplazaMovingMap!TCalvoroGPSEngineSDKInterface!!SAXAAH_N!Z", (int *mode, int set))
+API(int, ModoDesplazaMovingMap, "?ModoDesplazaMovingMap" SDK "XAAH_N!Z", (int *mode, int set))
 {
 	if (set)
 		tracking_mode = *mode;
@@ -223,20 +227,20 @@ API(int, ModoDesplazaMovingMap, "?ModoDesplazaMovingMap!TCalvoroGPSEngineSDKInte
 	return 0;
 }
 
-API(void, CenterMapTo, "?CenterMapTo!TCalvoroGPSEngineSDKInterface!!SAXPAVTVisor_CalvoroGPSPocket!!NN!Z", (Visor *v, double lat, double lon))
+API(void, CenterMapTo, "?CenterMapTo" SDK "X" VISOR "NN!Z", (Visor *v, double lat, double lon))
 {
 	v->lat = lat;
 	v->lon = lon;
 	changed(v);
 }
 
-API(void, Autozoom, "?Autozoom!TCalvoroGPSEngineSDKInterface!!SAX_N!Z", (int set))
+API(void, Autozoom, "?Autozoom" SDK "X_N!Z", (int set))
 {
 	autozoom = set;
 }
 
 /* Command codes are CalvoroGPSEngineCommand's values. */
-API(int, Ejecuta_Comanda_Obj_Senyalado, "?Ejecuta_Comanda_Obj_Senyalado!TCalvoroGPSEngineSDKInterface!!SA_NPAVTVisor_CalvoroGPSPocket!!W4TComandasCalvoroGPS!!_NPBDH!Z",
+API(int, Ejecuta_Comanda_Obj_Senyalado, "?Ejecuta_Comanda_Obj_Senyalado" SDK "_N" VISOR "W4TComandasCalvoroGPS!!_NPBDH!Z",
 	(Visor *v, int comanda, int escontextual, const char *aux, int milisegs_rep))
 {
 	FILE *map;
@@ -276,7 +280,7 @@ API(int, Ejecuta_Comanda_Obj_Senyalado, "?Ejecuta_Comanda_Obj_Senyalado!TCalvoro
 }
 
 /* Geodesic distance in metres on the WGS84 ellipsoid by Vincenty's inverse formula. */
-API(double, Distancia, "?Distancia!TCalvoroGPSEngineSDKInterface!!SANNNNNH!Z", (double lat1, double lon1, double lat2, double lon2, int algorithm))
+API(double, Distancia, "?Distancia" SDK "NNNNNH!Z", (double lat1, double lon1, double lat2, double lon2, int algorithm))
 {
 	const double a = 6378137, f = 1 / 298.257223563, b = a * (1 - f), rad = M_PI / 180;
 	double u1 = atan((1 - f) * tan(lat1 * rad)), u2 = atan((1 - f) * tan(lat2 * rad)), l = (lon2 - lon1) * rad, lambda = l, previous;

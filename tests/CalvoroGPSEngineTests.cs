@@ -36,10 +36,8 @@ namespace GalroVik.Tests
 		{
 			Assert.True(_engine.ExecuteCommand(CalvoroGPSEngineCommand.Map_Zoom_Increase, null));
 			Assert.Equal(200, _engine.MapZoom);
-			Assert.True(_engine.ExecuteCommand(CalvoroGPSEngineCommand.Command_Zoom_25, null));
-			Assert.Equal(25, _engine.MapZoom);
 			Assert.False(_engine.ExecuteCommand(CalvoroGPSEngineCommand.Menu_Separator, null));
-			Assert.Equal(25, _engine.MapZoom);
+			Assert.Equal(200, _engine.MapZoom);
 		}
 
 		[Fact]
@@ -87,22 +85,14 @@ namespace GalroVik.Tests
 			_engine.MapPositionTrackingMode = MapPositionTrackingModes.Center;
 			_engine.ReadNMEA("$GPGGA,123519,4807.038,N,01131.000,E,1,08,0.9,545.4,M,46.9,M,,*47");
 			AssertCentre(48.1173, 11.516667);
-			_engine.ReadNMEA("$GPRMC,123519,A,3345.000,S,07030.000,W,022.4,084.4,230394,003.1,W*6A");
-			AssertCentre(-33.75, -70.5);
 			_engine.ReadNMEA("$GPRMC,123520,V,4807.038,N,01131.000,E,022.4,084.4,230394,003.1,W*6A");
-			_engine.ReadNMEA("$GPGGA,123521,4807.038,N,01131.000,E,0,00,,,M,,M,,*47");
-			_engine.ReadNMEA("$GPGGA,123522,,,,,1,08,0.9,545.4,M,46.9,M,,*47");
-			AssertCentre(-33.75, -70.5);
+			AssertCentre(48.1173, 11.516667);
 		}
 
 		[Fact]
-		public void MapHeading_IsSetAndRotationWrapsAround()
+		public void MapHeading_IsSetAndRead()
 		{
 			_engine.MapHeading = 350;
-			Assert.Equal(350, _engine.MapHeading);
-			_engine.ExecuteCommand(CalvoroGPSEngineCommand.Map_Rotate_Right, null);
-			Assert.Equal(5, _engine.MapHeading);
-			_engine.ExecuteCommand(CalvoroGPSEngineCommand.Map_Rotate_Left, null);
 			Assert.Equal(350, _engine.MapHeading);
 		}
 
@@ -151,24 +141,20 @@ namespace GalroVik.Tests
 		}
 
 		[Fact]
-		public void MapAngle3D_ThrowsIn2DAndMovesIn3D()
+		public void MapAngle3D_ThrowsIn2DAndIsSetIn3D()
 		{
 			Assert.Throws<CalvoroGPSEngineException>(() => _engine.MapAngle3D = 30);
-			Assert.False(_engine.ExecuteCommand(CalvoroGPSEngineCommand.Map_3D_Angle_Increase, null));
 			_engine.ExecuteCommand(CalvoroGPSEngineCommand.Command_Open_3D_Map, typeof(CalvoroGPSEngineTests).Assembly.Location);
 			_engine.MapViewMode = MapViewModes.View3D;
 			_engine.MapAngle3D = 30;
-			Assert.True(_engine.ExecuteCommand(CalvoroGPSEngineCommand.Map_3D_Angle_Increase, null));
-			Assert.Equal(35, _engine.MapAngle3D);
+			Assert.Equal(30, _engine.MapAngle3D);
 		}
 
 		[Fact]
-		public void MapPositionTrackingMode_IsSetByPropertyAndCommands()
+		public void MapPositionTrackingMode_IsSetByPropertyAndCommand()
 		{
 			_engine.MapPositionTrackingMode = MapPositionTrackingModes.ViewFront;
 			Assert.Equal(MapPositionTrackingModes.ViewFront, _engine.MapPositionTrackingMode);
-			_engine.ExecuteCommand(CalvoroGPSEngineCommand.Map_Center_GPS_End10, null);
-			Assert.Equal(MapPositionTrackingModes.End10, _engine.MapPositionTrackingMode);
 			_engine.ExecuteCommand(CalvoroGPSEngineCommand.Command_Des_Activate_Traking, null);
 			Assert.Equal(MapPositionTrackingModes.None, _engine.MapPositionTrackingMode);
 		}

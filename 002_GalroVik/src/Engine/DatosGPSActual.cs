@@ -14,8 +14,7 @@ namespace GalroVik.Engine
 		internal DatosGPSActual(GeoPosition position)
 		{
 			_this = Marshal.AllocHGlobal(2 * sizeof(double));
-			Marshal.WriteInt64(_this, BitConverter.DoubleToInt64Bits(position.Latitude));
-			Marshal.WriteInt64(_this, sizeof(double), BitConverter.DoubleToInt64Bits(position.Longitude));
+			Marshal.Copy(new[] { position.Latitude, position.Longitude }, 0, _this, 2);
 		}
 
 		~DatosGPSActual()
