@@ -85,7 +85,7 @@ namespace GalroVik.Tests
 			_engine.MapPositionTrackingMode = MapPositionTrackingModes.Center;
 			_engine.ReadNMEA("$GPGGA,123519,4807.038,N,01131.000,E,1,08,0.9,545.4,M,46.9,M,,*47");
 			AssertCentre(48.1173, 11.516667);
-			_engine.ReadNMEA("$GPRMC,123520,V,4807.038,N,01131.000,E,022.4,084.4,230394,003.1,W*6A");
+			_engine.ReadNMEA("$GPRMC,123520,V,3345.000,S,07030.000,W,022.4,084.4,230394,003.1,W*6A");
 			AssertCentre(48.1173, 11.516667);
 		}
 
