@@ -171,8 +171,8 @@ namespace GalroVik.Engine
 			// The NMEA sentence is copied to ANSI memory and freed as soon as the native call
 			// returns.
 			StringUtil util = new StringUtil();
-			IntPtr nameFitxPointer = util.StringToHGlobalAnsi(NMEAmsg);
-			LeeNuevoPunto_NMEA(_this, nameFitxPointer);
+			IntPtr stringPointerNMEAmsg = util.StringToHGlobalAnsi(NMEAmsg);
+			LeeNuevoPunto_NMEA(_this, stringPointerNMEAmsg);
 			util.Dispose();
 		}
 
