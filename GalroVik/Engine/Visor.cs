@@ -232,8 +232,7 @@ namespace GalroVik.Engine
 				// The return code is ignored on read, so an unknown native value is cast straight
 				// to the enum.
 				Mode3D(_this, ref mode, false);
-				MapViewModes md = (MapViewModes)mode;
-				return md;
+				return (MapViewModes)mode;
 			}
 			set
 			{
@@ -286,9 +285,7 @@ namespace GalroVik.Engine
 
 		internal void CenterMapTo(GeoPosition pos)
 		{
-			double lat = pos.Latitude;
-			double lon = pos.Longitude;
-			CenterMapTo(_this, lat, lon);
+			CenterMapTo(_this, pos.Latitude, pos.Longitude);
 		}
 	}
 }
